@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or behaviour.
+/// </summary>
+public class BackgroundManager : MonoBehaviour
+{   
+
+    
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members. Attaching it adds no behaviour.
+/// </summary>
+public class WeaponScript : MonoBehaviour
+{
+    
+}
