@@ -249,8 +249,8 @@ public class AchievementManager : MonoBehaviour
     /// </summary>
     public void ShowAchievement(string text, Sprite sprite)
     {
-        transform.GetChild(3).gameObject.SetActive(false);
-        transform.GetChild(4).gameObject.SetActive(false);
+        achievementObject.transform.GetChild(3).gameObject.SetActive(false);
+        achievementObject.transform.GetChild(4).gameObject.SetActive(false);
         achievementPicture.transform.localScale = new Vector3(0, 0, 0);
         achievementPicture.GetComponent<SpriteRenderer>().sprite = sprite;
         UnityEngine.UI.Text newRecordText = achievementObject.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>();

@@ -111,7 +111,7 @@ public class BuyPlanes : MonoBehaviour
     {
         CalculatePlanePosition();
         // Starts from plane 0; the saved plane is reached by replaying steps below.
-        currentPlane = 0;
+        this.currentPlane = 0;
 
         SwipeDetector.SwipeRight += Right;
         SwipeDetector.SwipeLeft += Left;

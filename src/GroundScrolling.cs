@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using Pixelplacement;
 
 // 1 - Designate this class as a component that can be attached to any game object.
 public class GroundScrolling : MonoBehaviour {

@@ -145,7 +145,7 @@ public class InGameUIManagerScript : MonoBehaviour {
 			titleText.text = "INFINITIVE";
 		} else {
 
-			if (gameOptionsScript.GetBiome() == Biome.GreenHills) {
+			if (gameOptionsScript.GetBiome() == Biome.EpisodeI) {
 				if (gameOptionsScript.GetMissionNumber() == 0) {
 					titleText.text = "TUTORIAL";
 				}
@@ -580,7 +580,7 @@ public class InGameUIManagerScript : MonoBehaviour {
 
 		// After the ninth Green Hills mission the vote prompt shows once; declining it continues
 		// through LoadNextMission.
-		if (currentBiome == Biome.GreenHills && currentMissionNumber == 8 && PlayerPrefs.GetInt ("vote#0", 0) == 0) {
+		if (currentBiome == Biome.EpisodeI && currentMissionNumber == 8 && PlayerPrefs.GetInt ("vote#0", 0) == 0) {
 			PlayerPrefs.SetInt ("vote#0", 1);
 
 			GameObject voteSuggestionPrefab = Resources.Load<GameObject> ("VoteSuggestion_2");

@@ -10,6 +10,8 @@ public class ScoreManager : MonoBehaviour
 	
 	public int leftCoins;
 	public int catchCoins;
+	// Blocks of this run whose coins were all caught.
+	int cleanLevels;
 
 	public bool isExelent;
 
@@ -139,6 +141,7 @@ public class ScoreManager : MonoBehaviour
 	
 	public void CleanLevel(Block.Difficult difficulty)
 	{
+		cleanLevels += 1;
 		compoundBonus += 1;
 		// BONUS_MAX also bounds the color index, since mainColor and outline hold entries 0 to 3.
 		if(compoundBonus >= BONUS_MAX)
@@ -320,6 +323,16 @@ public class ScoreManager : MonoBehaviour
 
 	
 	
+	public int CalCoins()
+	{
+		return catchCoins;
+	}
+
+	public int CalCoinsCombo()
+	{
+		return cleanLevels;
+	}
+
 	public void AddScore(int score, int catchCoins)
 	{
 		if (scoreCounting == null)

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityStandardAssets._2D;
 
 /// <summary>
 /// Scrolls one parallax layer and, when isLooping is set, recycles its child sprites so the layer
