@@ -308,7 +308,7 @@ public class MissionManager : MonoBehaviour
              else if (child.name == "Score")
              {
                  child.gameObject.SetActive(true);
-                 missionScore = child.GetComponentInChildren<Text>();
+                 missionScore = child.GetComponentInChildren<Text>(true);
                  // The total shown starts at BestScore minus this mission's coins, and
                  // UnCountCoints later counts it back up to BestScore.
                  missionScore.text = ": " + (GamePrefsManager.Induce.BestScore() - scoreManager.presentScore).ToString();
@@ -354,7 +354,7 @@ public class MissionManager : MonoBehaviour
         }
         else
         {
-            fullScoreText = InGameUIManagerScript.Instance.EndMissionUI.transform.FindChild("Score").GetComponentInChildren<Text>();
+            fullScoreText = InGameUIManagerScript.Instance.EndMissionUI.transform.FindChild("Score").GetComponentInChildren<Text>(true);
             fullScoreText.transform.parent.gameObject.SetActive(true);
             fullScoreText.text = ": " + (GamePrefsManager.Induce.BestScore() - scoreManager.presentScore).ToString();
         }
