@@ -53,6 +53,7 @@ public static class Program
                 Input.SetKey(KeyCode.Escape, true);
                 Frame();
                 Input.SetKey(KeyCode.Escape, false);
+                Frame();
                 break;
             case "show":
                 Show();

@@ -61,7 +61,7 @@ public static class Scenes
         tutorialEnd = Gate("Tutorial End", 30);
         tutorialEnd.AddComponent<TutorialTrigger>();
         audioSource = new GameObject("Audio Source");
-        audioSource.AddComponent<AudioSource>();
+        audioSource.AddComponent<AudioSource>().clip = Clip("silence", 1);
 
         var status = Ui("Mission_Status", null);
         for (int i = 0; i < 3; i++)
@@ -241,8 +241,11 @@ public static class Scenes
         missions.d = 108;
         missions.buttons = new RectTransform[0];
         missions.normalPerfabs = new[] { missionButton };
-        missions.uniquePerfabs = new MissionButton[0];
-        missions.greenUniqueButtonsPositions = missions.whiteUniqueButtonsPositions = missions.redUniqueButtonsPositions = new int[0];
+        // One special button a world (its last mission): the positioner takes its first fill from them.
+        missions.uniquePerfabs = new[] { missionButton };
+        missions.greenUniqueButtonsPositions = new[] { 10 };
+        missions.whiteUniqueButtonsPositions = new[] { 14 };
+        missions.redUniqueButtonsPositions = new[] { 19 };
         missions.homeButton = home;
 
         var list = Ui("Achievement List", canvas, false);
