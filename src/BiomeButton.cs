@@ -25,12 +25,12 @@ public class BiomeButton : MonoBehaviour
     public virtual void Turn(bool on)
     {
         button.enabled = on;
+        lockImage.gameObject.SetActive(!on);
 
-        // Turning on never hides the lock or restores text; only the off path changes them.
+        // Turning on never restores the text; SetProgress writes it again.
         if (on == false)
         {
             textPro.text = string.Empty;
-            lockImage.gameObject.SetActive(true);
         }
     }
 

@@ -222,9 +222,13 @@ public class BuyPlanes : MonoBehaviour
             rightButPlane.SetActive(false);
         }
 
-        // Immediate steps from Start skip this; Start calls PriceManager once afterward.
+        // Immediate steps from Start skip this; Start calls PriceManager once afterward. The event lets the menu
+        // turn the world buttons off while a plane not bought is shown.
         if (!immediately)
+        {
             PriceManager();
+            onPlaneBuyButton?.Invoke();
+        }
     }
 
     private IEnumerator MoveAndChangeAlpha(Transform transform, Vector3 from, Vector3 destination, Color color, float destinationAlpha, float time, bool easeOut)

@@ -201,15 +201,15 @@ public class MenuManager : MonoBehaviour {
                     InfoButton();
                     return;
                 }
-                // Back must be pressed twice within 2 s to quit. A press after a longer gap resets
-                // the counter and shows the warning again.
+                // Back must be pressed twice within 2 s to quit. A press after a longer gap starts
+                // the count again and shows the warning again.
+                if (Time.time - lastPush > 2f) {
+                    countEsc = 0;
+                }
                 if (countEsc == 0) {
                     lastPush = Time.time;
                 }
                 countEsc += 1;
-                if (Time.time - lastPush > 2f) {
-                    countEsc = 0;
-                }
                 if (countEsc == 1) {
                     StartCoroutine(DisappearingText(attentionExitText, "For exit press \"Back\" again"));
                 } else if (countEsc >= 2) {
@@ -348,12 +348,12 @@ public class MenuManager : MonoBehaviour {
     }
 
     void OnPlaneBought() {
-        scoreText.text = "; " + PlayerPrefs.GetInt("Largest score", 0);
+        scoreText.text = ": " + PlayerPrefs.GetInt("Largest score", 0);
         BiomeButtonManager();
     }
     /// <summary>
-    /// Biome buttons are only usable while the current plane is owned. Locked-world state is
-    /// reapplied on top after they are re-enabled.
+    /// Biome buttons are only usable while the current plane is owned. After they are re-enabled the
+    /// menu is set up again: progress texts, then the locked worlds on top.
     /// </summary>
     void BiomeButtonManager() {
         bool flag = BuyPlanes.Instance.isCurrentPlaneBought;
@@ -365,7 +365,7 @@ public class MenuManager : MonoBehaviour {
         }
 
         if (flag) {
-            OpenWorld();
+            Initiation();
         }
     }
     public void FirstBiomeButton() {

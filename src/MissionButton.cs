@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// A button of the mission grid. Setup names the button and its label with the mission number that
 /// SubMenuManager reads back: the index itself in the first world, where mission 0 is the tutorial, and index + 1
-/// in the others.
+/// in the others. Setup also shows the button again, as the positioner hides the ones a smaller world leaves over.
 /// </summary>
 public class MissionButton : MonoBehaviour
 {
@@ -38,6 +38,7 @@ public class MissionButton : MonoBehaviour
     public void Setup(int index, Biome biome)
     {
         this.index = index;
+        gameObject.SetActive(true);
         name = (biome == Biome.EpisodeI ? index : index + 1).ToString();
         GetComponentInChildren<Text>().text = name;
         GetComponent<SubMenuManager>().SwitchingButtons((int)biome);
