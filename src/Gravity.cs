@@ -13,7 +13,7 @@ public class Gravity : MonoBehaviour {
 		float transformRotate = transform.rotation.eulerAngles.z + 1;
 		float rezult = transformRotate / 90;
 		float rezInt = (int)rezult; 
-		float rezIntNext = Mathf.Ceil(rezult);
+		float rezIntNext = rezInt + 1;
 		float rezFloat = rezult - rezInt;
 		float weight;
 		if (rezIntNext % 2 == 0) {
