@@ -72,14 +72,12 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
     }
 
     public struct RaycastHit2D
     {
         public Vector2 point;
         public float distance;
-        public Collider2D collider;
     }
 
     public struct LayerMask
@@ -128,8 +126,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Engine.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b });
-                    Engine.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a });
+                    Engine.SendToObject(a.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject });
+                    Engine.SendToObject(b.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject });
                 }
             }
             contacts.Clear();
@@ -162,7 +160,7 @@ namespace UnityEngine
                 var box = c.WorldBounds;
                 var d = Physics.Enter(origin, direction, new Vector3(box.min.x, box.min.y, -1), new Vector3(box.max.x, box.max.y, 1));
                 if (d.HasValue && d.Value <= distance)
-                    hits.Add(new RaycastHit2D { point = origin + direction * d.Value, distance = d.Value, collider = c });
+                    hits.Add(new RaycastHit2D { point = origin + direction * d.Value, distance = d.Value });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
