@@ -82,19 +82,7 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
 
-        public override Bounds bounds
-        {
-            get
-            {
-                var result = new Bounds(transform.position, Vector3.zero);
-                if (sprite == null)
-                    return result;
-                var half = sprite.bounds.extents;
-                foreach (var corner in new[] { new Vector3(-1, -1), new Vector3(-1, 1), new Vector3(1, -1), new Vector3(1, 1) })
-                    result.Encapsulate(transform.TransformPoint(Vector3.Scale(half, corner)));
-                return result;
-            }
-        }
+        public override Bounds bounds => transform.WorldBox(Vector3.zero, sprite == null ? Vector3.zero : sprite.bounds.size);
     }
 
     public class LineRenderer : Renderer

@@ -240,8 +240,11 @@ namespace UnityEngine
         static void Each(Func<MonoBehaviour, Action> message)
         {
             foreach (var b in behaviours.ToList())
-                if (b.started && b.alive && b.enabled && message(b) != null && b.gameObject.activeInHierarchy)
-                    Try(message(b));
+            {
+                var call = message(b);
+                if (call != null && b.started && b.alive && b.enabled && b.gameObject.activeInHierarchy)
+                    Try(call);
+            }
         }
 
         // Instantiate: the copy gets new components with the serialized fields copied, and references to objects

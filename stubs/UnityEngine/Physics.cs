@@ -22,31 +22,21 @@ namespace UnityEngine
 
         internal Vector3 Center => transform.TransformPoint(offset);
         internal abstract Bounds WorldBounds { get; }
-        internal virtual bool IsCircle => false;
-        internal float Radius => ((CircleCollider2D)this).radius * Mathf.Max(Mathf.Abs(transform.lossyScale.x), Mathf.Abs(transform.lossyScale.y));
 
         public bool OverlapPoint(Vector2 point) => Physics2D.Overlap(this, new Bounds(point, Vector3.zero));
-
-        internal Bounds Box(Vector2 size)
-        {
-            var bounds = new Bounds(Center, Vector3.zero);
-            foreach (var corner in new[] { new Vector2(-1, -1), new Vector2(-1, 1), new Vector2(1, -1), new Vector2(1, 1) })
-                bounds.Encapsulate(transform.TransformPoint(offset + new Vector2(corner.x * size.x, corner.y * size.y) / 2));
-            return bounds;
-        }
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        internal override Bounds WorldBounds => Box(size);
+        internal override Bounds WorldBounds => transform.WorldBox(offset, size);
     }
 
     public class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
-        internal override bool IsCircle => true;
-        internal override Bounds WorldBounds => new Bounds(Center, new Vector3(2 * Radius, 2 * Radius, 0));
+        internal float WorldRadius => radius * Mathf.Max(Mathf.Abs(transform.lossyScale.x), Mathf.Abs(transform.lossyScale.y));
+        internal override Bounds WorldBounds => new Bounds(Center, new Vector3(2 * WorldRadius, 2 * WorldRadius, 0));
     }
 
     public class PolygonCollider2D : Collider2D
@@ -60,11 +50,7 @@ namespace UnityEngine
                 var local = new Bounds(points.FirstOrDefault(), Vector3.zero);
                 foreach (var p in points)
                     local.Encapsulate(p);
-                var bounds = new Bounds(transform.TransformPoint(offset + (Vector2)local.min), Vector3.zero);
-                bounds.Encapsulate(transform.TransformPoint(offset + (Vector2)local.max));
-                bounds.Encapsulate(transform.TransformPoint(offset + new Vector2(local.min.x, local.max.y)));
-                bounds.Encapsulate(transform.TransformPoint(offset + new Vector2(local.max.x, local.min.y)));
-                return bounds;
+                return transform.WorldBox(offset + (Vector2)local.center, local.size);
             }
         }
     }
@@ -107,14 +93,12 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * dt);
             }
             var colliders = Colliders();
+            var bodied = colliders.Select(c => c.GetComponentInParent<Rigidbody2D>() != null).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
-                {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    if ((a.GetComponentInParent<Rigidbody2D>() != null || b.GetComponentInParent<Rigidbody2D>() != null) && Overlap(a, b))
-                        now.Add((a, b));
-                }
+                    if ((bodied[i] || bodied[j]) && Overlap(colliders[i], colliders[j]))
+                        now.Add((colliders[i], colliders[j]));
             foreach (var (a, b) in now.Where(pair => !contacts.Contains(pair)).ToList())
             {
                 if (!a || !b || !a.enabled || !b.enabled)
@@ -135,18 +119,17 @@ namespace UnityEngine
         }
 
         internal static bool Overlap(Collider2D a, Collider2D b) =>
-            a.IsCircle && b.IsCircle ? Vector2.Distance(a.Center, b.Center) <= a.Radius + b.Radius
-            : a.IsCircle ? Overlap(a, b.WorldBounds)
-            : b.IsCircle ? Overlap(b, a.WorldBounds)
-            : Overlap(a.WorldBounds, b.WorldBounds);
+            a is CircleCollider2D ca && b is CircleCollider2D cb ? Vector2.Distance(ca.Center, cb.Center) <= ca.WorldRadius + cb.WorldRadius
+            : a is CircleCollider2D ? Overlap(a, b.WorldBounds)
+            : Overlap(b, a.WorldBounds);
 
         internal static bool Overlap(Collider2D a, Bounds box)
         {
-            if (!a.IsCircle)
+            if (!(a is CircleCollider2D circle))
                 return Overlap(a.WorldBounds, box);
             var c = a.Center;
             var nearest = new Vector2(Mathf.Clamp(c.x, box.min.x, box.max.x), Mathf.Clamp(c.y, box.min.y, box.max.y));
-            return Vector2.Distance(c, nearest) <= a.Radius;
+            return Vector2.Distance(c, nearest) <= circle.WorldRadius;
         }
 
         static bool Overlap(Bounds a, Bounds b) =>

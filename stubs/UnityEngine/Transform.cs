@@ -48,6 +48,15 @@ namespace UnityEngine
             return new Vector3(p.x / localScale.x, p.y / localScale.y, p.z / localScale.z);
         }
 
+        // The world box around a local rectangle (given by its centre and size) in this object's plane.
+        internal Bounds WorldBox(Vector3 center, Vector3 size)
+        {
+            var box = new Bounds(TransformPoint(center), Vector3.zero);
+            foreach (var corner in new[] { new Vector3(-1, -1), new Vector3(-1, 1), new Vector3(1, -1), new Vector3(1, 1) })
+                box.Encapsulate(TransformPoint(center + Vector3.Scale(size / 2, corner)));
+            return box;
+        }
+
         public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
