@@ -159,8 +159,8 @@ public class DrawLineMouse : MonoBehaviour
             if (!circle2D.OverlapPoint(Input.mousePosition))
             {
                 Vector3 p = getPosition();
-                // pointsList is never reassigned, so every GrandList entry refers to the same
-                // list.
+                // Each stroke gets its own list, so every GrandList entry holds one stroke.
+                pointsList = new List<Vector3>();
                 GrandList.Add(pointsList);
 
 
@@ -367,6 +367,7 @@ public class DrawLineMouse : MonoBehaviour
         currentX = 0;
         rndCount = 0;
         bezierList.Clear();
+        paintedList.Clear();
     }
 
     /// <summary>

@@ -189,6 +189,9 @@ public class ComponentTests : EngineTest
         spinner.rotate_z = 30;
         var water = Shown(Go("Water"));
         water.gameObject.AddComponent<sylaro_UVScroller>().speedX = 0.25f;
+        var (river, pond) = (Shown(Go("River")), Shown(Go("Pond")));
+        river.gameObject.AddComponent<sylaro_UVScroller>().speedY = -1;
+        water.sharedMaterial = river.sharedMaterial = pond.sharedMaterial = new Material();
         var board = On<BillBoard>("Board");
         var mover = On<Move>("Mover");
         mover.transform.rotation = Quaternion.Euler(0, 0, 90);
@@ -223,6 +226,8 @@ public class ComponentTests : EngineTest
         Assert.InRange(high - low, 0.9f * wiggler.amplitude, 2 * wiggler.amplitude + 1e-4f);
         Near(90, spinner.transform.rotation.eulerAngles.z, 0.05f);
         Near(new Vector3(0.75f, 1.5f), water.material.mainTextureOffset, 0.01f);
+        Near(new Vector3(0, -3), river.material.mainTextureOffset, 0.01f);
+        Assert.Equal(Vector2.zero, pond.sharedMaterial.mainTextureOffset);
         Assert.True(board.transform.rotation == cam.transform.rotation);
         Near(new Vector3(0, 6), mover.transform.position, 0.01f);
         Near(new Vector3(-30, 0), bullet.transform.position, 0.01f);
@@ -441,6 +446,14 @@ public class ComponentTests : EngineTest
         for (int i = 1; i < line.numPositions; i++)
             Assert.InRange(line.GetPosition(i).x, line.GetPosition(i - 1).x + 1e-4f, HalfWidth / 2);
         Assert.Equal(2, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Dot(Clone)"));
+        for (int i = 0; i <= 6; i++)
+            Finger(1536 - 96 * i, i == 0 ? TouchPhase.Began : i == 6 ? TouchPhase.Ended : TouchPhase.Moved);
+        Input.SetTouches();
+        Frames(2);
+        var second = draw.RendererList[1];
+        Assert.InRange(second.numPositions, 20, 100);
+        for (int i = 0; i < second.numPositions; i++)
+            Assert.InRange(second.GetPosition(i).x, -1e-3f, 0.6f * HalfWidth + 1e-3f);
 
         var drawing = On<Drawing>("Drawing");
         drawing.material = new Material();
@@ -533,7 +546,8 @@ public class ComponentTests : EngineTest
     public void C8_NicerOutlineAddsEightOffsetCopiesAndBenchmark03SpawnsTexts()
     {
         var outline = On<NicerOutline>("Label");
-        outline.gameObject.AddComponent<Text>();
+        var label = outline.gameObject.AddComponent<Text>();
+        (label.resizeTextForBestFit, label.fontSize, label.resizeTextMaxSize) = (true, 20, 21);
         var corners = new[] { new Vector3(0, 0, 0), new Vector3(10, 5, 0) };
         var mesh = new VertexHelper();
         foreach (var corner in corners)

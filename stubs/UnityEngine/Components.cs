@@ -71,7 +71,13 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material sharedMaterial;
-        public Material material { get => sharedMaterial ?? (sharedMaterial = new Material()); set => sharedMaterial = value; }
+        Material own;
+        // The first read gives this renderer its own copy of the shared material.
+        public Material material
+        {
+            get => own != null && own == sharedMaterial ? own : own = sharedMaterial = new Material { mainTextureOffset = sharedMaterial?.mainTextureOffset ?? default };
+            set => own = sharedMaterial = value;
+        }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 

@@ -54,7 +54,9 @@ namespace UnityEngine.UI
 
     public class TextGenerator
     {
-        public int fontSizeUsedForBestFit;
+        internal Text text;
+        // No layout is done: the text's own size, capped at its best-fit maximum.
+        public int fontSizeUsedForBestFit => System.Math.Min(text.fontSize, text.resizeTextMaxSize);
     }
 
     public class Text : Graphic
@@ -66,7 +68,7 @@ namespace UnityEngine.UI
         public float lineSpacing = 1;
         public bool resizeTextForBestFit;
         public int resizeTextMaxSize = 40;
-        public TextGenerator cachedTextGenerator { get; } = new TextGenerator();
+        public TextGenerator cachedTextGenerator => new TextGenerator { text = this };
     }
 
     public class Button : UIBehaviour
