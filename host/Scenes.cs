@@ -265,11 +265,11 @@ public static class Scenes
         new GameObject("SwipeDetector").AddComponent<SwipeDetector>();
 
         menu.biomesArray = worldNames.Select(n => Picture(n, null, Art(n + " menu", 20, 10)).gameObject).ToArray();
-        menu.mainMenuButtons = new[] { sound.gameObject, music.gameObject, exit.gameObject }
+        menu.infoButton = Press("Info", canvas, menu.InfoButton);
+        menu.mainMenuButtons = new[] { sound.gameObject, music.gameObject, exit.gameObject, menu.infoButton.gameObject }
             .Concat(worlds).Concat(new[] { endless.gameObject, delete.gameObject }).ToArray();
         menu.subMenuButtons = new[] { home.gameObject };
         menu.achievementButton = Press("Achievements", canvas, menu.ShowAchievements).gameObject;
-        menu.infoButton = Press("Info", canvas, menu.InfoButton);
         menu.achievementsList = cells;
         menu.enabledAudio = soundOn;
         menu.disabledAudio = soundOff;

@@ -24,13 +24,17 @@ public class InfinitiveMissionButton : BiomeButton{
 
 	void Awake(){
 		base.Awake ();
+		ShowHightScore ();
+		RandomAppearance ();
+	}
+
+	private void ShowHightScore(){
 		// A default of -1 keeps the prefab text when no score has been saved, and a score of 0 is
 		// not shown.
 		int hightScore = PlayerPrefs.GetInt (HIGHT_SCORE_KEY, -1);
 		if (hightScore > 0) {
 			GetComponentInChildren<TextMeshProUGUI> ().text = hightScore.ToString ();
 		}
-		RandomAppearance ();
 	}
 
 	private void RandomAppearance(){
@@ -74,14 +78,15 @@ public class InfinitiveMissionButton : BiomeButton{
 
 	public override void Turn (bool on){
 		button.enabled = on;
+		lockImage.gameObject.SetActive (!on);
+		cupImage.gameObject.SetActive (on);
+		playArrow_0.gameObject.SetActive (on);
+		playArrow_1.gameObject.SetActive (on);
 		if (!on) {
 
 			textPro.text = string.Empty;
-
-			lockImage.gameObject.SetActive (true);
-			cupImage.gameObject.SetActive (false);
-			playArrow_0.gameObject.SetActive (false);
-			playArrow_1.gameObject.SetActive (false);
+		} else {
+			ShowHightScore ();
 		}
 	}
 

@@ -141,10 +141,10 @@ public class Player : MonoBehaviour
         magnetField.transform.GetChild(0).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 0);
         CircleCollider2D circle = magnetField.GetComponent<CircleCollider2D>();
         // Shrinks the field radius linearly to 0.1 over the given time, then restores it to 6.5
-        // for the next pickup.
+        // for the next pickup. A magnet caught meanwhile stops the shrink and keeps the field on.
         float speed = circle.radius / time;
 
-        while (true)
+        while (!magnetOn)
         {
             circle.radius = circle.radius - speed * Time.deltaTime;
             yield return null;
@@ -152,7 +152,7 @@ public class Player : MonoBehaviour
         }
 
         magnetAnim.SetBool(idMagnetAnim, false);
-        magnetField.SetActive(false);
+        magnetField.SetActive(magnetOn);
         magnetField.transform.GetChild(0).GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
         circle.radius = 6.5f;
     }

@@ -114,7 +114,7 @@ public class MenuTests : GameTest
         Assert.True(Button("0").interactable && Button("1").interactable && Button("2").interactable);
         Assert.False(Button("3").interactable);
         Assert.Equal((3, 1, 0), (Stars("0"), Stars("1"), Stars("2")));
-        Assert.Null(Button("biome 1"));
+        Assert.Null(Button("biome 1") ?? Button("Info"));
 
         Run("click Home", "wait 1");
         Assert.NotNull(Button("biome 1"));
@@ -312,6 +312,11 @@ public class MenuTests : GameTest
         Assert.False(Locked("biome 1"));
         Assert.Equal("FOREST\n<size=75>0/11</size>", World("biome 1"));
         Assert.False(Button("biome 2").enabled);
+
+        Reload(("Opened worlds", 3), ("infinitive_score", 777));
+        Run("click Right", "wait 1", "click Left", "wait 1");
+        Assert.True(Button("biome Infinitive").enabled && !Locked("biome Infinitive") && Button("biome Infinitive").transform.Find("Cup").gameObject.activeSelf);
+        Assert.Equal("777", World("biome Infinitive"));
         NoExceptions();
     }
 }

@@ -191,7 +191,13 @@ public class PlayTests : GameTest
         WaitUntil(() => !coin, 6);
         Assert.True(Plane.transform.position.x < Blocks.Single().transform.position.x - 2);
 
-        WaitUntil(() => !field.activeSelf, 16);
+        WaitUntil(() => !Player.magnetOn, 16);
+        Object.Instantiate(MissionManager.Instance.Magnet, Plane.transform.position + Vector3.right * 2, Quaternion.identity);
+        Run("wait 6");
+        Assert.True(field.activeSelf);
+        Assert.Equal((6.5f, Math.Round(player.timeLeftMagnet, 1).ToString()), (field.GetComponent<CircleCollider2D>().radius, Text("Magnet Timer")));
+        Assert.InRange(player.timeLeftMagnet, 0.5f, 1.5f);
+        WaitUntil(() => !field.activeSelf, 4);
         Assert.False(Player.magnetOn);
         NoExceptions();
     }
