@@ -86,7 +86,8 @@ public static class Scenes
 
     static GameObject Block(int index)
     {
-        var difficulty = index < 15 ? global::Block.Difficult.Easy : index < 33 ? global::Block.Difficult.Normal
+        // 16 easy, 18 normal, 19 hard and 4 extreme: one block a mission of each difficulty world.
+        var difficulty = index < 16 ? global::Block.Difficult.Easy : index < 34 ? global::Block.Difficult.Normal
             : index < 53 ? global::Block.Difficult.Hard : global::Block.Difficult.Extreme;
         var block = new GameObject("Block " + index);
         block.AddComponent<Block>().difficult = difficulty;
@@ -101,7 +102,8 @@ public static class Scenes
         var edge = Node("Edge", block.transform, 0, -4);
         edge.AddComponent<Edge>();
         edge.AddComponent<BoxCollider2D>().size = new Vector2(width, 1.5f);
-        int coins = 3 + (int)difficulty;
+        // The coins Mission counts for a block of this difficulty.
+        int coins = new[] { 4, 6, 8, 8 }[(int)difficulty];
         for (int i = 0; i < coins; i++)
         {
             var coin = Node("Coin", block.transform, (i - (coins - 1) / 2f) * 1.2f, 0);
@@ -211,6 +213,9 @@ public static class Scenes
         var exit = Label("Attention Exit", canvas);
         UnityAction[] worldClicks = { menu.FirstBiomeButton, menu.SecondBiomeButton, menu.ThirdBiomeButton };
         var worlds = Enumerable.Range(0, 3).Select(i => World("biome " + (i + 1), (Biome)i, canvas, worldClicks[i])).ToArray();
+        // Named without "biome", which would put them in the seven world slots.
+        UnityAction[] levelClicks = { menu.EasyBiome, menu.NormalBiome, menu.HardBiome, menu.ExtremeBiome };
+        var levels = new[] { "Easy", "Normal", "Hard", "Extreme" }.Select((n, i) => Press(n, canvas, levelClicks[i]).gameObject).ToArray();
         var endless = Press("biome Infinitive", canvas, null);
         var infinitive = endless.gameObject.AddComponent<InfinitiveMissionButton>();
         endless.onClick.AddListener(infinitive.OnButtonClick);
@@ -267,7 +272,7 @@ public static class Scenes
         menu.biomesArray = worldNames.Select(n => Picture(n, null, Art(n + " menu", 20, 10)).gameObject).ToArray();
         menu.infoButton = Press("Info", canvas, menu.InfoButton);
         menu.mainMenuButtons = new[] { sound.gameObject, music.gameObject, exit.gameObject, menu.infoButton.gameObject }
-            .Concat(worlds).Concat(new[] { endless.gameObject, delete.gameObject }).ToArray();
+            .Concat(worlds).Concat(levels).Concat(new[] { endless.gameObject, delete.gameObject }).ToArray();
         menu.subMenuButtons = new[] { home.gameObject };
         menu.achievementButton = Press("Achievements", canvas, menu.ShowAchievements).gameObject;
         menu.achievementsList = cells;

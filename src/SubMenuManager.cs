@@ -46,8 +46,8 @@ public class SubMenuManager : MonoBehaviour
     {
         currentBiome = numBiome;
 
-        // Biomes above 2 are clamped for sprites, colors and progress lookups. currentBiome keeps
-        // the unclamped value.
+        // Biomes above 2 are clamped for sprites and colors. currentBiome keeps the unclamped
+        // value, which the progress lookups read.
         if (numBiome > 2) { numBiome = 2; }
 
         defaultButtonSprite.sprite = sortedButtons[numBiome][currentButton];
@@ -67,7 +67,7 @@ public class SubMenuManager : MonoBehaviour
         }
         // The first mission is always open. Later ones open only when the previous mission has
         // nonzero progress. This must be set before MissionStatus, which reads it.
-        active = (missNum == 0 || GamePrefsManager.GetPlayerProgress(numBiome, missNum - 1) != 0);
+        active = (missNum == 0 || GamePrefsManager.GetPlayerProgress(currentBiome, missNum - 1) != 0);
 
         Color color = MenuManager.Instance.outLineColors[numBiome];
         const float inactiveColorFactor = 30f / 255f;
@@ -86,7 +86,7 @@ public class SubMenuManager : MonoBehaviour
             GetComponentInChildren<Text>().color = MenuManager.Instance.textColors[numBiome];
         }
 
-        MissionStatus(numBiome, missNum);
+        MissionStatus(currentBiome, missNum);
     }
 
     private bool active;

@@ -64,6 +64,33 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void DifficultyWorldsListTheirOwnMissionsPlayTheirBlocksAndSaveUnderTheirNames()
+    {
+        PlayerPrefs.SetInt("Episode 3_0", 3);
+        Run("click Easy", "wait 1");
+        Assert.Equal(Enumerable.Range(1, 16).Select(i => i.ToString()), Grid.Take(16));
+        Assert.Equal(new[] { "1" }, Grid.Where(n => Button(n).interactable));
+        Assert.Equal(0, Stars("1"));
+        Run("click 1", "wait 30");
+        Assert.Equal("VICTORY", Text("FinalMissionText"));
+        Run("click Menu", "wait 1", "click Easy", "wait 1");
+        Assert.Equal((3, 3), (PlayerPrefs.GetInt("Easy_0"), Stars("1")));
+        Assert.True(Button("2").interactable);
+
+        for (int i = 1; i < 15; i++)
+            PlayerPrefs.SetInt("Easy_" + i, 1);
+        Run("click Home", "wait 1", "click Easy", "wait 1", "click 16", "wait 30");
+        Assert.Equal("VICTORY", Text("FinalMissionText"));
+        Run("click Menu", "wait 1", "click Hard", "wait 1", "click 1", "wait 30");
+        Assert.Equal("VICTORY", Text("FinalMissionText"));
+        Run("click Menu", "wait 1", "click Normal", "wait 1");
+        Assert.Equal(18, Grid.Count(n => n != "31"));
+        Run("click Home", "wait 1", "click Extreme", "wait 1");
+        Assert.Equal(4, Grid.Count(n => n != "31"));
+        NoExceptions();
+    }
+
+    [Fact]
     public void SoundAndMusicSwitchesChangeIconsAndVolumesAndLastToTheNextRun()
     {
         Run("click Sound Settings");

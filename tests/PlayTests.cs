@@ -61,7 +61,7 @@ public class PlayTests : GameTest
         Assert.Equal(180, mirrored.transform.rotation.eulerAngles.y, 1);
         Assert.Equal(0, Blocks.Single(b => b.name == "Block 4(Clone)").transform.rotation.eulerAngles.y, 1);
         var coin = mirrored.transform.Find("Coin");
-        Assert.Equal(mirrored.transform.position.x + 1.2f, coin.position.x, 2);
+        Assert.Equal(mirrored.transform.position.x + 1.8f, coin.position.x, 2);
     }
 
     [Fact]
@@ -148,10 +148,10 @@ public class PlayTests : GameTest
         Mission(1);
         var score = ScoreManager.Instance;
         var bonuses = new HashSet<string>();
-        WaitUntil(() => { bonuses.Add(Text("Bonus")); return score.catchCoins == 3; }, 15);
-        Assert.Equal(3 * 10 + 33, score.presentScore);
+        WaitUntil(() => { bonuses.Add(Text("Bonus")); return score.catchCoins == 4; }, 15);
+        Assert.Equal(4 * 10 + 33, score.presentScore);
         Assert.Contains("+33", bonuses);
-        WaitUntil(() => Text("Points") == "63", 3);
+        WaitUntil(() => Text("Points") == "73", 3);
         NoExceptions();
     }
 
@@ -164,7 +164,7 @@ public class PlayTests : GameTest
         score.CleanLevel(Block.Difficult.Easy);
         Assert.Equal(11 + 33, score.bonus);
         Run("wait 5", "drag 400 540 1300 1000 0.3");
-        WaitUntil(() => score.leftCoins == 3, 15);
+        WaitUntil(() => score.leftCoins == 4, 15);
         Assert.Equal(0, score.bonus);
     }
 
@@ -221,18 +221,24 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void FinishingSavesTheStarsWithoutLoweringThemAndAddsTheCoins()
+    public void APerfectRunSavesThreeStarsAndAddsTheCoinsAndALesserOneKeepsThem()
     {
-        PlayerPrefs.SetInt("Episode 1_1", 3);
         PlayerPrefs.SetInt("Largest score", 100);
         Mission(1);
-        WaitUntil(() => Text("FinalMissionText") == "VICTORY", 40);
+        var bonuses = new HashSet<string>();
+        WaitUntil(() => { bonuses.Add(Text("Bonus")); return Text("FinalMissionText") == "VICTORY"; }, 40);
+        Assert.Contains("EXCELLENT", bonuses);
         var score = ScoreManager.Instance.presentScore;
-        Assert.True(score > 0 && MissionManager.Instance.FinalStars() < 3);
         Assert.Equal(3, PlayerPrefs.GetInt("Episode 1_1"));
         Assert.Equal(100 + score, PlayerPrefs.GetInt("Largest score"));
         WaitUntil(() => Text("Coins") == ": " + (100 + score), 12);
-        Assert.Equal(new[] { true, true, false }, MissionManager.Instance.propellersInTheEnd.Select(p => p.activeSelf));
+        Assert.All(MissionManager.Instance.propellersInTheEnd, p => Assert.True(p.activeSelf));
+
+        Run("click Retry", "wait 2");
+        Object.Destroy(Blocks.Single().transform.Find("Coin").gameObject);
+        WaitUntil(() => Text("FinalMissionText") == "VICTORY", 40);
+        Assert.True(MissionManager.Instance.FinalStars() < 3);
+        Assert.Equal(3, PlayerPrefs.GetInt("Episode 1_1"));
 
         Run("click Menu", "wait 1", "click biome 1", "wait 1");
         Assert.True(Button("2").interactable);
