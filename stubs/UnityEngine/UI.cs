@@ -88,7 +88,6 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         readonly List<UIVertex> vertices = new List<UIVertex>();
-        public int currentVertCount => vertices.Count;
         public void AddVert(UIVertex v) => vertices.Add(v);
         public void GetUIVertexStream(List<UIVertex> stream) => stream.AddRange(vertices);
         public void AddUIVertexTriangleStream(List<UIVertex> stream) => vertices.AddRange(stream);
