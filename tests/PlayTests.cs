@@ -158,6 +158,7 @@ public class PlayTests : GameTest
     [Fact]
     public void ABlockPassedWithCoinsLeftResetsTheBonus()
     {
+        PlayerPrefs.SetString("First Biome_1", "2_3");
         Mission(1);
         var score = ScoreManager.Instance;
         score.CleanLevel(Block.Difficult.Easy);
