@@ -61,7 +61,7 @@ public static class Scenes
         tutorialEnd = Gate("Tutorial End", 30);
         tutorialEnd.AddComponent<TutorialTrigger>();
         audioSource = new GameObject("Audio Source");
-        audioSource.AddComponent<AudioSource>().clip = Clip("silence", 1);
+        audioSource.AddComponent<AudioSource>();
 
         var status = Ui("Mission_Status", null);
         for (int i = 0; i < 3; i++)

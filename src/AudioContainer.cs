@@ -226,10 +226,10 @@ public class AudioContainer : MonoBehaviour
         for (int i = 0; i < sounds.Count; i++)
         {
             AudioSource s = sounds[i];
-            // Resumes only sources paused mid-clip; ones not started or already finished stay
-            // silent.
+            // Resumes only sources paused mid-clip; ones not started, never given a clip or already
+            // finished stay silent.
             bool startPlayed = Mathf.Approximately(s.time, 0);
-            bool finished = Mathf.Approximately(s.clip.length, s.time);
+            bool finished = s.clip == null || Mathf.Approximately(s.clip.length, s.time);
 
             if (!startPlayed && !finished)
             {

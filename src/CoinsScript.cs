@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 public class CoinsScript : MonoBehaviour
 {
-    private Collider2D coinCollider;
+    private Queue<Collider2D> coinColliders = new Queue<Collider2D>();
 
     private ScoreManager scoreManager;
     
@@ -18,8 +19,6 @@ public class CoinsScript : MonoBehaviour
     /// </summary>
     void OnTriggerEnter2D(Collider2D coin)
     {
-        // LaunchAnim acts on whichever collider entered last.
-        coinCollider = coin;
         if (coin.gameObject.tag == "Coins")
         {
             scoreManager.presentScore += 100;
@@ -27,6 +26,8 @@ public class CoinsScript : MonoBehaviour
             if (Player.magnetOn)
             {
                 Destroy(coin.gameObject, 0.43f);
+                // Every LaunchAnim waits the same 0.25 s, so each takes the coin queued first.
+                coinColliders.Enqueue(coin);
                 Invoke("LaunchAnim", 0.25f);                
             }
 
@@ -41,7 +42,7 @@ public class CoinsScript : MonoBehaviour
 
     void LaunchAnim()
     {
-        coinCollider.GetComponent<Animator>().SetTrigger("Poof");
+        coinColliders.Dequeue().GetComponent<Animator>().SetTrigger("Poof");
     }
 
 }        

@@ -19,6 +19,12 @@ public class CompoundCamera : MonoBehaviour
             cam.targetTexture = renderTexture;
         }
 	}
+    void OnDestroy()
+    {
+        // Frees the texture made in Start along with this camera.
+        if (renderTexture != null)
+            renderTexture.Release();
+    }
     void OnRenderImage(RenderTexture source, RenderTexture destination)
     {
         // The source image of this camera is ignored and replaced by the shared texture.

@@ -28,12 +28,15 @@ public class CreateRandomMiddlegroundPlatform : MonoBehaviour {
     }
 
     public float minDis = 20;
+    // Tries for one platform before it is left out, so a range too small for numPlatform still ends.
+    const int maxTries = 100;
     // Use this for initialization
     void Start () {
         
         // Layer 1 fills slots 0 to numPlatform-1 and layer 2 fills the rest, so both layers keep
         // their distance from each other.
         Vector3[] Platforms = new Vector3[2 * numPlatform];
+        int tries = 0;
 
         // Layer 1
         for (int i = 0; i < numPlatform; i++)
@@ -43,13 +46,14 @@ public class CreateRandomMiddlegroundPlatform : MonoBehaviour {
             Vector3 randomPlatform = new Vector3(x, y, 5);
             if (!Fit(randomPlatform, Platforms))
             {
-                // A rejected position retries the same index, so the loop keeps going until a
-                // fitting spot is found.
-                i--;
+                // A rejected position retries the same index until maxTries is used up.
+                if (++tries < maxTries) i--;
+                else tries = 0;
             }
 
             else
             {
+                 tries = 0;
                  GameObject newPlatform = Instantiate(PrefabPlatformL1, randomPlatform, Quaternion.identity);
                  newPlatform.transform.parent = this.gameObject.transform;
                  Platforms[i] = randomPlatform;
@@ -64,11 +68,13 @@ public class CreateRandomMiddlegroundPlatform : MonoBehaviour {
             Vector3 randomPlatform = new Vector3(x, y, 5);
             if (!Fit(randomPlatform, Platforms))
             {
-                i--;
+                if (++tries < maxTries) i--;
+                else tries = 0;
             }
 
             else
             {
+                 tries = 0;
                  GameObject newPlatform = Instantiate(PrefabPlatformL2, randomPlatform, Quaternion.identity);
                  newPlatform.transform.parent = this.gameObject.transform;
                  Platforms[i + numPlatform] = randomPlatform;

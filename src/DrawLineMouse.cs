@@ -156,7 +156,7 @@ public class DrawLineMouse : MonoBehaviour
 
         if (getDown())
         {
-            if (!circle2D.OverlapPoint(Input.mousePosition))
+            if (!circle2D.OverlapPoint(getPosition()))
             {
                 Vector3 p = getPosition();
                 // Each stroke gets its own list, so every GrandList entry holds one stroke.
@@ -195,7 +195,7 @@ public class DrawLineMouse : MonoBehaviour
 
             isMousePressed = true;
 
-            if (!circle2D.OverlapPoint(Input.mousePosition))
+            if (!circle2D.OverlapPoint(p))
             {
                 // Distance is measured from the last pending raw point. Moves shorter than minDist
                 // are dropped without spending ink.

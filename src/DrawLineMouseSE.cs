@@ -52,7 +52,8 @@ public class DrawLineMouseSE : MonoBehaviour
 		pointsToFollow = player.GetComponent<FollowWaypointsScript>();
 		// maxInkByPlane needs an entry for every index BuyPlanes.CurrentPlane() can return.
 		maximumInk = maxInkByPlane[BuyPlanes.CurrentPlane()];
-		ink = maximumInk;
+		// The refill starts from full ink too, so it keeps the maximum before the first stroke.
+		ink = startInk = maximumInk;
 	}
 	Touch? getCurrentTouch()
 	{
@@ -232,10 +233,12 @@ public class DrawLineMouseSE : MonoBehaviour
 					isPainted = true;//определяет что рисуем
 				}
 
-				// Running dry restores normal time scale. isMousePressed is left set.
+				// Running dry ends the stroke and restores normal time scale, so the next press starts
+				// a new line.
 				if (ink <= 1)//если чернил меньше 1, т.е. если их нет
 				{
 					ink = 0;
+					isMousePressed = false;
 					StartCoroutine(SmoothDecelerationTime(false, 0.5f, 1f, 0.05f));
 				}
 			}

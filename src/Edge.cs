@@ -22,7 +22,7 @@ public class Edge : MonoBehaviour
     {
         if (coll.gameObject.tag == "Player" && once)
         {
-            PlayerDeadEvent();
+            PlayerDeadEvent?.Invoke();
             coll.gameObject.GetComponent<Player>().Destroy();
             once = false;
         }

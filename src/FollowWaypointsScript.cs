@@ -48,10 +48,9 @@ public class FollowWaypointsScript : MonoBehaviour
     private int row, column;
     public bool GotNoPointsToFollow;
     /// <summary>
-    /// Time.time does not change within a physics step, so the limit only fires on a later step.
-    /// Example: fixedDeltaTime 0.02 gives a deadline 0.008 s ahead, which any later step passes.
+    /// Seconds the plane may spend on one point before it is skipped.
     /// </summary>
-    private const float SINGLE_POINT_TIME_LIMIT = 0.4f; // times delta time
+    private const float SINGLE_POINT_TIME_LIMIT = 0.4f;
 
     public Transform body;
     public Vector3 bodyCenterPosition = Vector3.zero;
@@ -277,7 +276,7 @@ public class FollowWaypointsScript : MonoBehaviour
                 column++;
             }
 
-            lastPointAssignTime = Time.time + SINGLE_POINT_TIME_LIMIT * Time.deltaTime;
+            lastPointAssignTime = Time.time + SINGLE_POINT_TIME_LIMIT;
 
             return false;
         }

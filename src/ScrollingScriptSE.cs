@@ -63,7 +63,7 @@ public class ScrollingScriptSE: MonoBehaviour
         LayerMask water = LayerMask.GetMask("Water");
         // additionalOffset extends the ray by one unit on each side so water that starts right at
         // a block edge is still hit.
-        float rayLength = previousBlockDistance + additionalOffset;
+        float rayLength = previousBlockDistance + 2 * additionalOffset;
         Vector2 rayHitPoint = new Vector2(x:previousBlockLocation - additionalOffset, -4);
         rightRayHits = Physics2D.RaycastAll(rayHitPoint, Vector2.right, rayLength, water);
 
@@ -289,8 +289,8 @@ public class ScrollingScriptSE: MonoBehaviour
                     RendererExtensions.IsVisibleFrom(lastChild_1.Value, Camera.main) == false)
                 {
                     var firstposition = firstChild.Key.transform.position;
-                    var firstSize = firstChild.Value.bounds.max - firstChild.Value.bounds.min;
-                    lastChild.Key.position = new Vector3(firstposition.x - firstSize.x, lastChild.Key.position.y,
+                    var lastSize = lastChild.Value.bounds.max - lastChild.Value.bounds.min;
+                    lastChild.Key.position = new Vector3(firstposition.x - lastSize.x, lastChild.Key.position.y,
                         lastChild.Key.position.z);
 
                     if (ground)

@@ -61,10 +61,10 @@ public class SortingScript : MonoBehaviour {
 
 	public void SetBiomItems(int biome, Transform biomeItemsParent)
 	{
-		if (itemsByBiome == null || itemsByBiome.Length == 0) {
-			// The array is created with three slots only when it is missing or empty, so it can be
-			// filled one biome at a time.
-			itemsByBiome = new Transform[3];
+		if (itemsByBiome == null || itemsByBiome.Length <= biome) {
+			// The array grows to three slots, keeping what it holds, so it can be filled one biome
+			// at a time.
+			System.Array.Resize(ref itemsByBiome, 3);
 		}
 		itemsByBiome [biome] = biomeItemsParent;
 	}
@@ -87,7 +87,7 @@ public class SortingScript : MonoBehaviour {
 
 		// The itemsByBiome parent is preferred; the per-biome arrays are only a fallback when no
 		// parent is set for that biome.
-		if (itemsByBiome != null && itemsByBiome.Length>0 && itemsByBiome [numBiome] != null)
+		if (itemsByBiome != null && itemsByBiome.Length>numBiome && itemsByBiome [numBiome] != null)
 		{
 			var item = itemsByBiome [numBiome];
 			item.gameObject.SetActive (true);

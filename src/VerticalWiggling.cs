@@ -35,8 +35,9 @@ public class VerticalWiggling : MonoBehaviour
 
     void Update()
     {
-        // Advances a fixed step each frame. A timeScale of 0 freezes it.
-        currentT += Time.fixedDeltaTime * Time.timeScale * frequency * DOUBLE_PI;
+        // Advances by the frame's scaled time, so frequency is cycles per second. A timeScale of 0
+        // freezes it.
+        currentT += Time.deltaTime * frequency * DOUBLE_PI;
         // Wraps the phase to stay within one cycle.
         if (currentT > DOUBLE_PI)
         {

@@ -281,6 +281,50 @@ public class ComponentTests : EngineTest
     }
 
     [Fact]
+    public void PlatformsThatCannotAllFitAreLeftOutInsteadOfSoughtForever()
+    {
+        var platforms = On<CreateRandomMiddlegroundPlatform>("Platforms");
+        platforms.PrefabPlatformL1 = platforms.PrefabPlatformL2 = Engine.Prefab(() => new GameObject("Platform"));
+        platforms.numPlatform = 20;
+        Assert.True(System.Threading.Tasks.Task.Run(Engine.Step).Wait(10000));
+        Assert.InRange(platforms.transform.childCount, 1, 39);
+    }
+
+    [Fact]
+    public void ALoopingLayerMovingLeftPutsItsLastTileRightBeforeTheFirst()
+    {
+        var cam = Cam();
+        var layer = Go("Layer");
+        layer.SetActive(false);
+        foreach (var width in new[] { 1000, 2000, 3000 })
+            Go("Tile", parent: layer.transform).AddComponent<SpriteRenderer>().sprite =
+                Sprite.Create(new Texture2D(width, 100), new Rect(0, 0, width, 100), new Vector2(0, 0.5f), 100);
+        var scrolling = layer.AddComponent<ScrollingScriptSE>();
+        (scrolling.isLooping, scrolling.ratio) = (true, 2);
+        layer.SetActive(true);
+        for (int i = 0; i < 600; i++)
+        {
+            cam.transform.position += Vector3.left * 0.2f;
+            scrolling.Move(-0.2f);
+        }
+        var tiles = layer.GetComponentsInChildren<SpriteRenderer>().OrderBy(t => t.transform.position.x).ToList();
+        for (int i = 1; i < tiles.Count; i++)
+            Near(tiles[i - 1].bounds.max.x, tiles[i].bounds.min.x);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void SortingScriptShowsTheWorldsOwnItemsWhenItsParentsStopShort()
+    {
+        var sorting = On<SortingScript>("Block");
+        var (forest, snow) = (Go("Forest foliage", parent: sorting.transform), Go("Snow foliage", parent: sorting.transform));
+        (sorting.itemsByBiome, sorting.whiteItems) = (new[] { forest.transform }, new[] { snow.transform });
+        snow.SetActive(false);
+        sorting.ChangeBiome(1);
+        Assert.True(!forest.activeSelf && snow.activeSelf);
+    }
+
+    [Fact]
     public void TestReskinsFromTheIceOrRockSetByWidthAndKeepsUnmatchedSprites()
     {
         var skins = Go("Rocks");
@@ -407,19 +451,20 @@ public class ComponentTests : EngineTest
     public void CoinsScriptWithTheMagnetPoofsLaterAndIgnoresUntaggedObjects()
     {
         var score = ScoreKeeper();
-        var (coin, rock) = (Coin(5), Coin(-5, "Untagged"));
+        var (coin, second, rock) = (Coin(5), Coin(8), Go("Rock", -5));
+        rock.AddComponent<CircleCollider2D>().isTrigger = true;
         Engine.Step();
         Player.magnetOn = true;
         try
         {
-            rock.transform.position = Vector3.zero;
-            Frames(0.1f);
-            Assert.Equal(0, score.presentScore);
             coin.transform.position = Vector3.zero;
             Frames(0.1f);
             Assert.Equal((100, false), (score.presentScore, coin.GetComponent<Animator>().GetBool("Poof")));
+            second.transform.position = rock.transform.position = Vector3.zero;
             Frames(0.2f);
-            Assert.True(coin.GetComponent<Animator>().GetBool("Poof"));
+            Assert.Equal((200, true, false), (score.presentScore, coin.GetComponent<Animator>().GetBool("Poof"), second.GetComponent<Animator>().GetBool("Poof")));
+            Frames(0.1f);
+            Assert.True(second.GetComponent<Animator>().GetBool("Poof"));
             Frames(0.2f);
             Assert.True(coin == null && rock != null);
         }
@@ -492,6 +537,20 @@ public class ComponentTests : EngineTest
         Assert.Equal(before, draw.ink);
         Finger(480 + 108, TouchPhase.Moved);
         Near((float)before - 1, (float)draw.ink, 0.01f);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void DrawLineMouseStartsNoLineOnItsNoDrawCircle()
+    {
+        Cam();
+        var draw = DrawTool();
+        draw.circle2D.transform.position = Vector3.zero;
+        Frames(1);
+        Finger(960, TouchPhase.Began);
+        Assert.Empty(draw.RendererList);
+        Finger(480, TouchPhase.Began);
+        Assert.Single(draw.RendererList);
         NoExceptions();
     }
 

@@ -87,6 +87,12 @@ public class PlayTests : GameTest
         Assert.Equal(20, Drawing.ink);
         Assert.Equal("Ink: 20", Text("Ink"));
         Assert.Equal(1, cells[0].color.a);
+
+        Input.SetMouse(new Vector3(400, 700), true);
+        Frames(0.05f);
+        Drawing.ink = 3;
+        Run("drag 400 700 1200 700 0.3", "wait 3", "drag 400 300 1000 300 0.3");
+        Assert.Equal(3, Flight.GrandList.Count);
         NoExceptions();
     }
 
@@ -139,6 +145,19 @@ public class PlayTests : GameTest
         Assert.InRange(seen.x, 0, Screen.width);
         Assert.InRange(seen.y, 0, Screen.height);
         Assert.True(layer.position.x > layerX + 1);
+        NoExceptions();
+    }
+
+    [Fact]
+    public void ThePlaneKeepsTheNextLinesStartAsItsTargetUntilItGetsThere()
+    {
+        Mission(1);
+        Run("drag 400 540 700 540 0.2", "drag 1500 540 1800 540 0.2");
+        var start = Flight.GrandList[1][0];
+        WaitUntil(() => Flight.GetLastPoint().x >= start.x, 1);
+        Run("wait 1");
+        Assert.True(Plane.transform.position.x < start.x - 2);
+        Assert.Equal(start.x, Flight.GetLastPoint().x, 0.05f);
         NoExceptions();
     }
 

@@ -88,7 +88,7 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
 
-        public override Bounds bounds => transform.WorldBox(Vector3.zero, sprite == null ? Vector3.zero : sprite.bounds.size);
+        public override Bounds bounds => sprite == null ? transform.WorldBox(Vector3.zero, Vector3.zero) : transform.WorldBox(sprite.bounds.center, sprite.bounds.size);
     }
 
     public class LineRenderer : Renderer
@@ -168,14 +168,21 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
+
+        // There is no texture memory here to free.
+        public void Release() { }
     }
 
     public class Sprite : Object
     {
         public Bounds bounds { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { bounds = new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)) };
+        // The pivot (0..1 of the rect) is the sprite's origin, so the bounds sit around it.
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0);
+            return new Sprite { bounds = new Bounds(Vector3.Scale(new Vector3(0.5f - pivot.x, 0.5f - pivot.y), size), size) };
+        }
     }
 
     public class Material : Object
