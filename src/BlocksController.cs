@@ -356,14 +356,11 @@ public class BlocksController : MonoBehaviour
         // Key is like "First Biome_2". The value joins indices with "_", so [3,-7,12] becomes
         // "3_-7_12"; '-' never clashes with the separator.
         string keyName = biomesMissions[biomeCase] + "_" + missionNum;
-        string usedblocksValue = PlayerPrefs.GetString(keyName);
 
-        // Only the first sequence stored for a mission is kept; later calls leave it unchanged.
-        if (usedblocksValue == string.Empty)//if null
-        {
-            string usedblocksAsString = string.Join("_", usedBlocksByMission.Select(x => x.ToString()).ToArray());
-            PlayerPrefs.SetString(keyName, usedblocksAsString);
-        }
+        // Each generated sequence replaces the stored one, so a regenerated mission replays its
+        // new blocks.
+        string usedblocksAsString = string.Join("_", usedBlocksByMission.Select(x => x.ToString()).ToArray());
+        PlayerPrefs.SetString(keyName, usedblocksAsString);
     }
     public int[] LoadUsedBlocksIndex(Mission mission, int biomeCase, int missionNum)
     {

@@ -150,12 +150,15 @@ public class BuyPlanes : MonoBehaviour
 
     public void Left()
     {
+        // The swipe events still reach the shop while Turn(false) hides it.
+        if (!gameObject.activeInHierarchy) return;
         AudioContainer.PlaySound(SoundType.ButtonSound);
         StartCoroutine(SideSelection(false));
     }
 
     public void Right()
     {
+        if (!gameObject.activeInHierarchy) return;
         AudioContainer.PlaySound(SoundType.ButtonSound);
         StartCoroutine(SideSelection(true));
     }

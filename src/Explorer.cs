@@ -69,8 +69,8 @@ public class Explorer : Achievement
 
 
         // Biomes are walked in enum order. A biome counts as finished when none of its missions
-        // has progress 0. The loop stops at the first finished biome, so the result is that
-        // biome's index + 1. A biome with no missions never counts.
+        // has progress 0. Each finished biome gets its "Explorer<n>" key, and the result is the
+        // last finished biome's index + 1. A biome with no missions never counts.
         foreach (Biome mapItem in mapEnums)
         {
             for (int i = 0; i < ManagerScript.MissionCount(mapItem); i++)
@@ -82,10 +82,9 @@ public class Explorer : Achievement
                 else if (i == ManagerScript.MissionCount(mapItem) - 1)
                 {
                     presentBiome = (int)mapItem + 1;
+                    PlayerPrefs.SetInt("Explorer" + presentBiome, 1);
                 }
             }
-            if (presentBiome >= 1)
-                break;
         }
 
         if (presentBiome >= 1)
@@ -93,7 +92,6 @@ public class Explorer : Achievement
             // Both the tier and the "Explorer<n>" key are 1-based. IsAchieved reads them with
             // index + 1.
             _achieved = SavePassedAchievement(presentBiome);
-            PlayerPrefs.SetInt("Explorer" + presentBiome, 1);
             passedBiome = presentBiome;
         }
     }

@@ -134,6 +134,8 @@ public class GameOptions : MonoBehaviour
             }
         }
 
+        // The last entry takes no comma.
+        if (sb[sb.Length - 1] == ',') sb.Length--;
         sb.Append("\n}");
 
         Debug.Log("lengh: " + sb.Length);

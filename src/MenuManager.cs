@@ -175,8 +175,7 @@ public class MenuManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Without a touch this reports true for every frame the mouse button is held, not just on
-    /// release.
+    /// Without a touch this reports the frame the mouse button is released.
     /// </summary>
     private bool getUp() {
         if (currentTouch != null) {
@@ -184,7 +183,7 @@ public class MenuManager : MonoBehaviour {
             return temp == TouchPhase.Canceled || temp == TouchPhase.Ended;
         } else {
             bool flag = Input.mousePresent;
-            return flag ? Input.GetMouseButton(0) : false;
+            return flag ? Input.GetMouseButtonUp(0) : false;
         }
     }
 	void Update () {

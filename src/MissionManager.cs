@@ -56,7 +56,7 @@ public class MissionManager : MonoBehaviour
     private float distanceToBlock;
     private float LastXPosition;
     private int missionNum, blocksQuantity, activeScene;
-    private Vector2 edgePos = new Vector2(Screen.width, 0);
+    private Vector2 edgePos;
     private ScreenFaderSE screenFaderScript;
     private SortingScript sortingScript;
     private ScoreManager scoreManager;
@@ -93,6 +93,8 @@ public class MissionManager : MonoBehaviour
         if (!GameOptions.Instance)
         {
             SceneManager.LoadScene("MainMenu");
+            // Without a mission there is nothing for Start and Update to run.
+            enabled = false;
             return;
         }
 
@@ -388,9 +390,10 @@ public class MissionManager : MonoBehaviour
             yield return null;
 
             float t = (Time.time - startTime) / animTime;
+            // The last frame counts the full score, which ends the loop below.
             if (t >= 1)
             {
-                break;
+                t = 1;
             }
             t = MenuManager.Sinerp(0, 1, t);
 
@@ -412,23 +415,22 @@ public class MissionManager : MonoBehaviour
             }
             if (fixUI)
             {
-                // Stars 1 and 2 light up as the count passes each cost. Star 3 is checked only
+                // Stars 1 and 2 light up as the count reaches each cost. Star 3 is checked only
                 // after the loop, against the full score.
-                if (counted > FirstStarCost && !propellersInTheEnd[0].activeInHierarchy)
+                if (counted >= FirstStarCost && !propellersInTheEnd[0].activeInHierarchy)
                 {
                     propellersInTheEnd[0].SetActive(true);
                     AudioContainer.PlaySound(SoundType.PropellerSound);
                 }
-                if (counted > SecondStarCost && !propellersInTheEnd[1].activeInHierarchy)
+                if (counted >= SecondStarCost && !propellersInTheEnd[1].activeInHierarchy)
                 {
                     propellersInTheEnd[1].SetActive(true);
                     AudioContainer.PlaySound(SoundType.PropellerSound);
                 }
             }
         }
-        // This uses a strict greater-than, while FinalStars uses >=, so a score exactly equal to
-        // ThirdStarCost does not light the third star.
-        if (fixUI && newScore > ThirdStarCost)
+        // The same test as FinalStars, so a score equal to ThirdStarCost lights the third star.
+        if (fixUI && newScore >= ThirdStarCost)
         {
             propellersInTheEnd[2].SetActive(true);
             AudioContainer.PlaySound(SoundType.PropellerSound);

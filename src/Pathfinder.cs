@@ -70,9 +70,9 @@ public class Pathfinder : Achievement
         if (index < 0)
             return true;
 
-        // Reads the key "Pathfinder0" for every tier index within records, not the saved count.
-        int temp = PlayerPrefs.GetInt(GetType().ToString() +0, 0);
-        return index < records.Length ? (temp == 1) : false;
+        // A tier counts once FinalCount has saved it or a higher one.
+        int temp = PlayerPrefs.GetInt("Achievement_" + GetType().ToString(), -1);
+        return index < records.Length ? (index <= temp) : false;
     }
 
     

@@ -288,7 +288,8 @@ public class ScoreManager : MonoBehaviour
 			yield return null;
 		}
 		
-		StartCoroutine(DecreaseAlpha(0.4f, 0.4f));
+		// Kept under the same handle, so a new bonus also stops this fade.
+		bonusHighLight = StartCoroutine(DecreaseAlpha(0.4f, 0.4f));
 	}
 	
 	

@@ -49,7 +49,7 @@ public class TutorialMission : MonoBehaviour {
 		}
 
 		if(Input.mousePresent || Input.stylusTouchSupported)
-			return Input.GetMouseButton(0);
+			return Input.GetMouseButtonUp(0);
 
 		return false;
 	}

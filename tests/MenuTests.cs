@@ -119,7 +119,11 @@ public class MenuTests : GameTest
         Assert.Equal(MenuManager.Instance.infoText, Text("Credits"));
         Assert.False(Button("biome 1").interactable || Button("Sound Settings").interactable || Button("Info").interactable);
         Assert.Null(Button("Buy"));
-        Run("tap 100 100", "wait 1");
+        Input.SetMouse(new Vector3(100, 100), true);
+        Frames(0.3f);
+        Assert.Equal(MenuManager.Instance.infoText, Text("Credits"));
+        Input.SetMouse(new Vector3(100, 100), false);
+        Run("wait 1");
         Assert.Equal("", Text("Credits"));
         Assert.True(Button("biome 1").interactable && Button("Info").interactable);
 
@@ -172,11 +176,13 @@ public class MenuTests : GameTest
     {
         PlayerPrefs.SetInt("Loop", 7);
         PlayerPrefs.SetInt("Miner", 150);
+        PlayerPrefs.SetInt("Achievement_Pathfinder", 1);
         Run("click Achievements", "wait 1");
         Assert.Equal("Loop\n100%", Cell(0));
         Assert.Equal("Miner\n100%", Cell(1));
         Assert.Equal("Aviator\n0%", Cell(7));
         Assert.Equal(("40%", "50%", ""), (Cell(8), Cell(9), Cell(16)));
+        Assert.Equal(("0%", "0%", ""), (Cell(11), Cell(19), Cell(27)));
         Assert.Equal("04", GameObject.Find("Cell 1").GetComponent<Image>().sprite.name);
         Assert.Null(Cell(15));
         Assert.Null(Button("biome 1"));

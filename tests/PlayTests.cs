@@ -33,6 +33,7 @@ public class PlayTests : GameTest
     [Fact]
     public void LevelSpawnsTheSavedBlockSequenceAheadOfTheCameraAndReplaysIt()
     {
+        PlayerPrefs.SetString("First Biome_1", "4");
         Mission(1);
         var saved = PlayerPrefs.GetString("First Biome_1");
         var sequence = saved.Split('_').Select(int.Parse).ToArray();
@@ -362,6 +363,12 @@ public class PlayTests : GameTest
         Assert.Equal(0, PlayerPrefs.GetInt("Achievement_Miner"));
         Assert.Equal(5, PlayerPrefs.GetInt("Adventurer"));
         Assert.Equal(ScoreManager.Instance.CalCoinsCombo(), PlayerPrefs.GetInt("Perfectionist"));
+
+        foreach (var (world, missions) in new[] { (1, 11), (2, 15) })
+            for (int i = 0; i < missions; i++)
+                PlayerPrefs.SetInt("Episode " + world + "_" + i, 1);
+        AchievementManager.Instance.achievements[6].FinalCount();
+        Assert.Equal((1, 1, 2), (PlayerPrefs.GetInt("Explorer1"), PlayerPrefs.GetInt("Explorer2"), PlayerPrefs.GetInt("Achievement_Explorer")));
         NoExceptions();
     }
 
@@ -376,6 +383,9 @@ public class PlayTests : GameTest
         Assert.Equal(0, Time.timeScale);
         Assert.True(Object.FindObjectOfType<UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration>().intensity >= 0.3f);
 
+        Input.SetMouse(new Vector3(400, 540), true);
+        Frames(0.1f);
+        Assert.True(hint.activeSelf);
         Run("drag 400 540 1500 540");
         Assert.False(hint.activeSelf);
         Assert.Equal(0, PlayerPrefs.GetInt("Tutorial Check"));
