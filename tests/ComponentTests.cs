@@ -286,7 +286,9 @@ public class ComponentTests : EngineTest
         var platforms = On<CreateRandomMiddlegroundPlatform>("Platforms");
         platforms.PrefabPlatformL1 = platforms.PrefabPlatformL2 = Engine.Prefab(() => new GameObject("Platform"));
         platforms.numPlatform = 20;
-        Assert.True(System.Threading.Tasks.Task.Run(Engine.Step).Wait(10000));
+        var start = new System.Threading.Thread(Engine.Step) { IsBackground = true };
+        start.Start();
+        Assert.True(start.Join(10000));
         Assert.InRange(platforms.transform.childCount, 1, 39);
     }
 
