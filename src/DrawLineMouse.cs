@@ -156,9 +156,9 @@ public class DrawLineMouse : MonoBehaviour
 
         if (getDown())
         {
-            if (!circle2D.OverlapPoint(getPosition()))
+            Vector3 p = getPosition();
+            if (!circle2D.OverlapPoint(p))
             {
-                Vector3 p = getPosition();
                 // Each stroke gets its own list, so every GrandList entry holds one stroke.
                 pointsList = new List<Vector3>();
                 GrandList.Add(pointsList);

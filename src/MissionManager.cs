@@ -390,12 +390,15 @@ public class MissionManager : MonoBehaviour
             yield return null;
 
             float t = (Time.time - startTime) / animTime;
-            // The last frame counts the full score, which ends the loop below.
+            // The last frame counts the full score exactly, which ends the loop below.
             if (t >= 1)
             {
                 t = 1;
             }
-            t = MenuManager.Sinerp(0, 1, t);
+            else
+            {
+                t = MenuManager.Sinerp(0, 1, t);
+            }
 
             if (scoreManager.presentScore > counted && !done)
             {
